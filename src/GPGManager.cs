@@ -24,8 +24,8 @@ public class GPGManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Activates Play Games, signs in, and opens the leaderboard once sign-in succeeds; a failed
-    /// sign-in shows nothing.
+    /// Activates Play Games and opens the leaderboard: at once when already signed in, else once
+    /// sign-in succeeds; a failed sign-in shows nothing.
     /// </summary>
     public void ShowLeaderboards()
     {
@@ -41,6 +41,10 @@ public class GPGManager : MonoBehaviour {
                     Social.ShowLeaderboardUI();
                 }
             });
+        }
+        else
+        {
+            Social.ShowLeaderboardUI();
         }
     }
 

@@ -252,7 +252,7 @@ public static class Host {
         GameObject newBanner = Make("newBanner", scorePanel);
         newBanner.SetActive(false);
         GameObject allButtons = Make("AllButtons", null, -6);
-        GameObject title = Make("PongHeroTitle", null, 2);
+        GameObject title = Make("Title", null, 2);
         GameObject tapImage = Make("TapImage", null, -2);
         GameObject settingCanvas = Make("SettingCanvas");
         settingCanvas.SetActive(false);

@@ -38,7 +38,7 @@ public class AdManager : MonoBehaviour {
 
     void RequestInterstitial()
     {
-        string adUnitId = " ca-app-pub-XXXXXXXXXXXXXXXX/YYYYYYYYYY";
+        string adUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/YYYYYYYYYY";
         fullAd = new InterstitialAd(adUnitId);
         AdRequest request = new AdRequest.Builder().Build();
         fullAd.LoadAd(request);

@@ -50,6 +50,7 @@ public class GameTests {
         PlayerPrefs.SetInt("COIN1", 40);
         Host.Launch();
         Assert.Contains("analytics: screen Game play", output.ToString());
+        Assert.Contains("interstitial ad loaded: ca-app-pub-", output.ToString());
         GameManager game = Find<GameManager>();
         string[] theme = game.randomColorPile == 0 ? new[] { "BlueSky", "greenGround", "greenPile" } : new[] { "RedSky", "yellowGround", "yellowPile" };
         Assert.Equal(theme, new[] {

@@ -40,7 +40,7 @@ public class ShopManager : MonoBehaviour {
             int PriceText = priceText;
             string skinTexturePlayer = sprite.name;
 
-            GameObject skinButton = Instantiate(SkinButtonPrefab) as GameObject;
+            GameObject skinButton = Instantiate(SkinButtonPrefab);
             skinButton.transform.SetParent(ContentPanel.transform);
             skinButton.transform.localScale = new Vector3(1, 1, 1);   
             skinButton.transform.GetChild(0).GetComponent<Text>().text = "" + PriceText;

@@ -31,22 +31,22 @@ public class ShopManager : MonoBehaviour {
         Sprite[] arrPlayerSkins = Resources.LoadAll<Sprite>("PlayerSkins");
 
         // Prices rise by 50 per sprite in load order: 100, 150, 200 and so on.
-        int priceText = 100;
+        int price = 100;
 
         foreach(Sprite sprite in arrPlayerSkins)
         {
             // A copy made inside the loop, so each click handler keeps this skin's price rather
             // than the final value.
-            int PriceText = priceText;
+            int skinPrice = price;
             string skinTexturePlayer = sprite.name;
 
             GameObject skinButton = Instantiate(SkinButtonPrefab);
             skinButton.transform.SetParent(ContentPanel.transform);
             skinButton.transform.localScale = new Vector3(1, 1, 1);   
-            skinButton.transform.GetChild(0).GetComponent<Text>().text = "" + PriceText;
+            skinButton.transform.GetChild(0).GetComponent<Text>().text = "" + skinPrice;
             skinButton.transform.GetChild(1).GetComponent<Image>().sprite = sprite;
 
-            skinButton.GetComponent<Button>().onClick.AddListener(() => { changeSkinPlayer(skinTexturePlayer, PriceText, ChosenImage, skinButton); });
+            skinButton.GetComponent<Button>().onClick.AddListener(() => { changeSkinPlayer(skinTexturePlayer, skinPrice, ChosenImage, skinButton); });
 
             // A PlayerPrefs key named after the sprite marks the skin as owned; owned buttons hide
             // the price and use NullImage.
@@ -66,7 +66,7 @@ public class ShopManager : MonoBehaviour {
                 ChosenImage.transform.SetParent(ButtonPlayer1.transform, false);
             }
 
-            priceText += 50;
+            price += 50;
         }
     }
     public void Back()
